@@ -189,6 +189,10 @@ namespace VellaTra.Internet
       internal uint ip_src;
       internal uint ip_dst;
 
+      internal static IPv4Header GetHeader(byte [] buffer, int offset)
+      {
+        return ReadLayout<IPv4Header>(buffer, offset);
+      }
     };
 
     internal IPv4Header header;

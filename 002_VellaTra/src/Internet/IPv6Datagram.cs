@@ -322,6 +322,10 @@ namespace VellaTra.Internet
         public IPPROTO NextHeader = 
           IPPROTO.IPPROTO_HOPBYHOP;
         public byte ExtensionLength = 0;
+        internal static HopByHopLayout GetHeader(byte [] buffer, int offset)
+        {
+          return ReadLayout<HopByHopLayout>(buffer, offset);
+        }
       };
 
       public class HopByHopOption
@@ -455,6 +459,10 @@ namespace VellaTra.Internet
         public IPPROTO NextHeader = 
           IPPROTO.IPPROTO_HOPBYHOP;
         public byte ExtensionLength = 0;
+        internal static DestinationOptLayout GetHeader(byte [] buffer, int offset)
+        {
+          return ReadLayout<DestinationOptLayout>(buffer, offset);
+        }
       };
 
       private DestinationOptLayout ExtHeader = null;
@@ -491,6 +499,10 @@ namespace VellaTra.Internet
         public byte ExtensionLength = 0;
         public byte RoutingType = 0;
         public byte SegmentsLeft = 0;
+        internal static RoutingLayout GetHeader(byte [] buffer, int offset)
+        {
+          return ReadLayout<RoutingLayout>(buffer, offset);
+        }
       };
 
       private RoutingLayout ExtHeader = null;
@@ -548,6 +560,10 @@ namespace VellaTra.Internet
         public byte Reserved = 0;
         public ushort FragmentOffset = 0;
         public uint Identification = 0;
+        internal static FragmentLayout GetHeader(byte [] buffer, int offset)
+        {
+          return ReadLayout<FragmentLayout>(buffer, offset);
+        }
       };
 
       private FragmentLayout ExtHeader = null;
@@ -597,6 +613,10 @@ namespace VellaTra.Internet
         public ushort Reserved = 0;
         public uint SPI = 0;
         public uint SequenceNumber = 0;
+        internal static AuthenticationLayout GetHeader(byte [] buffer, int offset)
+        {
+          return ReadLayout<AuthenticationLayout>(buffer, offset);
+        }
       };
 
       private AuthenticationLayout ExtHeader = null;
@@ -659,6 +679,10 @@ namespace VellaTra.Internet
         public byte [] ip6_src; // 16
         [MarshalAs(UnmanagedType.ByValArray, SizeConst=16)]
         public byte [] ip6_dst; // 16
+        internal static IPv6Header GetHeader(byte [] buffer, int offset)
+        {
+          return ReadLayout<IPv6Header>(buffer, offset);
+        }
     };
     //	IP6Header 40 bytes
 

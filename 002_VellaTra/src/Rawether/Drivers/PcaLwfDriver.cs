@@ -94,7 +94,7 @@ namespace VellaTra.Rawether.Drivers
 		/// <returns>Open adapter object</returns>
 		public override AdapterObject OpenAdapter(BindingName adapterName)
 		{
-			AdapterObject adapter = new PcaFltAdapter();
+			AdapterObject adapter = new PcaLwfAdapter(serviceName);
 			adapter.OpenAdapter(adapterName);
 			return adapter;
 		}

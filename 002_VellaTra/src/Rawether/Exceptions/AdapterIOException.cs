@@ -2,7 +2,7 @@ using System;
 using System.Runtime.Serialization;
 
 namespace VellaTra.Rawether.Exceptions {
-    using IO.Win32Api;
+    using static IO.Win32Api;
     using Adapters;
 
     [Serializable()]

@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 using System.Security.Permissions;
 
 using VellaTra.Ndis;
-using VellaTra.Rawether.Utilities;
 
 
 namespace VellaTra.Rawether.IO
