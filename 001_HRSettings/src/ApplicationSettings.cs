@@ -115,7 +115,7 @@ namespace HRSettings
                 try
                 {     
                     path = Application.CommonAppDataPath;
-                    appVersion = @"\" + Application.ProductVersion;
+                    appVersion = Path.DirectorySeparatorChar + Application.ProductVersion;
                     int index = path.IndexOf(appVersion);
                     if (index != -1)
                     {
@@ -138,7 +138,7 @@ namespace HRSettings
                 try
                 {
                     fileName = CommonDataPath;
-                    fileName += @"\" + HRSettings.LICFILENAME;
+                    fileName += Path.DirectorySeparatorChar + HRSettings.LICFILENAME;
                 }
                 catch (Exception)
                 {
@@ -156,7 +156,7 @@ namespace HRSettings
                 try
                 {
                     fileName = CommonDataPath;
-                    fileName += @"\" + HRSettings.TEMPLICFILENAME;
+                    fileName += Path.DirectorySeparatorChar + HRSettings.TEMPLICFILENAME;
                 }
                 catch (Exception)
                 {
@@ -174,7 +174,7 @@ namespace HRSettings
                 try
                 {
                     fileName = CommonDataPath;
-                    fileName += @"\" + HRSettings.PCKEYFILENAME;
+                    fileName += Path.DirectorySeparatorChar + HRSettings.PCKEYFILENAME;
                 }
                 catch (Exception)
                 {
@@ -192,7 +192,7 @@ namespace HRSettings
                 try
                 {
                     fileName = CommonDataPath;
-                    fileName += @"\" + HRSettings.DEMOEXPFILENAME;
+                    fileName += Path.DirectorySeparatorChar + HRSettings.DEMOEXPFILENAME;
                 }
                 catch (Exception)
                 {
@@ -284,12 +284,12 @@ namespace HRSettings
 
 		private string FullConfigFilename
 		{
-			get { return ConfigPath + @"\Settings.xml"; }
+			get { return Path.Combine(ConfigPath, "Settings.xml"); }
 		}
 
 		private string ConfigPath
 		{
-			get { return Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\LANScan Software\HR"; }
+			get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "LANScan Software", "HR"); }
 		}
 	}
 }
