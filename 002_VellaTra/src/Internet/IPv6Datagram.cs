@@ -13,6 +13,7 @@ namespace VellaTra.Internet
       base (buffer, offsetToHeader)
     {
       header = IPv6Header.GetHeader(this.buffer, this.offsetToHeader);
+      ParseExtensionHeader();
     }
 
     #region virtual property implementations
@@ -148,7 +149,7 @@ namespace VellaTra.Internet
             continue;
           FragmentHeader fh = (FragmentHeader)eh;
           return BitExtractor.BitExtract(
-            (ushort)IPAddress.NetworkToHostOrder((short)header.ip6_flow),0,1) == 1;
+            (ushort)IPAddress.NetworkToHostOrder(BitConverter.ToInt16(fh.Buffer, fh.OffsetToExtension + 2)),0,1) == 1;
         }
         return false;
       }
@@ -391,8 +392,8 @@ namespace VellaTra.Internet
           get 
           { 
             if (OptionType == OptionTypes.Pad1)
-              return 0;
-            return buffer[offsetToOption+1]; 
+              return 1;
+            return (byte)(buffer[offsetToOption+1] + 2); 
           }
         }
 
