@@ -168,6 +168,7 @@ namespace VellaTra.Rawether
 
     }
 
+    [Serializable]
     public class PacketHelper : ISerializable
     {
       internal RawPacket.InformationFlags flags;
