@@ -166,7 +166,7 @@ namespace VellaTra.Internet
     {
       ushort current = CalculateChecksum();
       uint sum = header.ip_sum;
-      sum += (ushort)IPAddress.HostToNetworkOrder((short)current); 
+      sum += current; 
       sum = (sum & 0xFFFF) + (sum>>16);
       sum = (sum & 0xFFFF) + (sum>>16);
 

@@ -180,7 +180,7 @@ namespace VellaTra.Internet
       get 
       { 
         if (header.ip6_plen > 0)
-          return IPAddress.NetworkToHostOrder((short)header.ip6_plen); 
+          return (ushort)IPAddress.NetworkToHostOrder((short)header.ip6_plen); 
         foreach (ExtensionHeader eh in extensionHeaders)
         {
           if (eh.ThisHeaderType != IPPROTO.IPPROTO_HOPBYHOP)
