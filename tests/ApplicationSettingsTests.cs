@@ -49,7 +49,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ACorruptSettingsFileGivesTheDefaultsAndItsMessage()
+        public void ACorruptSettingsFileGivesTheDefaultsAndItsMessageAndIsSavedOver()
         {
             new ApplicationSettings().DiskDump = 3;
             File.WriteAllText(SettingsFile, "<HRSettings><diskDump>");
@@ -69,6 +69,9 @@ namespace Tests
 
             Assert.Equal(10, settings.DiskDump);
             Assert.Contains("XML", output.ToString());
+
+            settings.DiskDump = 42;
+            Assert.Equal(42, new ApplicationSettings().DiskDump);
         }
 
         /// <summary>

@@ -48,10 +48,11 @@ namespace HRSettings
 				{
 					XmlSerializer serializer =
 						new XmlSerializer(typeof(HRSettings));
-					XmlTextReader xtr = new XmlTextReader(FullConfigFilename);
-					xtr.XmlResolver = null;
-					hrSettings = (HRSettings)serializer.Deserialize(xtr);
-					xtr.Close();
+					using(XmlTextReader xtr = new XmlTextReader(FullConfigFilename))
+					{
+						xtr.XmlResolver = null;
+						hrSettings = (HRSettings)serializer.Deserialize(xtr);
+					}
 				}
 				else
 				{
