@@ -37,7 +37,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ASavedSettingIsReadBackButANoSaveSettingIsNot()
+        public void ASavedSettingIsReadBackButANoSaveSettingIsNotAndThePasswordIsSavedEncrypted()
         {
             ApplicationSettings first = new ApplicationSettings();
             first.CustomerReference = "ACME-1";
@@ -46,6 +46,10 @@ namespace Tests
             ApplicationSettings second = new ApplicationSettings();
             Assert.Equal("ACME-1", second.CustomerReference);
             Assert.Equal("", second.Password);
+
+            second.Password = "secret";
+            Assert.DoesNotContain("secret", File.ReadAllText(SettingsFile));
+            Assert.Equal("secret", new ApplicationSettings().Password);
         }
 
         [Fact]

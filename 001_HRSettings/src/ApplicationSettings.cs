@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Security.Cryptography;
+using System.Text;
 using System.Xml;
 using System.Xml.Serialization;
 using System.Windows.Forms;
@@ -215,10 +217,10 @@ namespace HRSettings
 
         public string Password
         {
-            get { return hrSettings.password; }
+            get { return Unprotect(hrSettings.password); }
             set 
             {
-                hrSettings.password = value;
+                hrSettings.password = Protect(value);
                 SaveSettings();
             }
         }
@@ -234,10 +236,34 @@ namespace HRSettings
 
         public string Password_NoSave
         {
-            get { return hrSettings.password; }
+            get { return Unprotect(hrSettings.password); }
             set
             {
-                hrSettings.password = value;
+                hrSettings.password = Protect(value);
+            }
+        }
+
+        // the password is kept in Settings.xml encrypted for this machine (DPAPI),
+        // as the file lies in the machine-wide data folder; a password that was
+        // saved in plain text before is read as it stands
+        private static string Protect(string password)
+        {
+            if (String.IsNullOrEmpty(password))
+                return password;
+            return Convert.ToBase64String(ProtectedData.Protect(
+                Encoding.UTF8.GetBytes(password), null, DataProtectionScope.LocalMachine));
+        }
+
+        private static string Unprotect(string password)
+        {
+            try
+            {
+                return Encoding.UTF8.GetString(ProtectedData.Unprotect(
+                    Convert.FromBase64String(password), null, DataProtectionScope.LocalMachine));
+            }
+            catch (Exception)
+            {
+                return password;
             }
         }
 
