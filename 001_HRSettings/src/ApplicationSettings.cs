@@ -305,6 +305,7 @@ namespace HRSettings
 			catch(Exception ex)
 			{
 				Console.WriteLine(ex.Message);
+				throw;
 			}
 
         }
