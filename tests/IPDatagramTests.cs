@@ -47,7 +47,8 @@ namespace Tests
         [Fact]
         public void AnIPv4FragmentWithOptionsGivesItsOffsetAndMoreFragments()
         {
-            IPv4Datagram ip = new IPv4Datagram(Hex("4600 0030 1c46 20b9 4006 0000 c000 0201 c633 6407 0101 0100"), 0);
+            byte[] packet = Hex("4600 0030 1c46 20b9 4006 0000 c000 0201 c633 6407 0101 0100");
+            IPv4Datagram ip = new IPv4Datagram(packet, 0);
 
             Assert.Equal(24, ip.HeaderLength);
             Assert.Equal(4, ip.OptionsLength);
@@ -57,6 +58,14 @@ namespace Tests
             Assert.True(ip.MoreFragments);
             Assert.False(ip.LastFragment);
             Assert.False(ip.DontFragment);
+
+            // the first fragment: offset zero, more fragments
+            packet[7] = 0;
+            ip = new IPv4Datagram(packet, 0);
+            Assert.Equal(0, ip.Offset);
+            Assert.True(ip.IsFragment);
+            Assert.True(ip.FirstFragment);
+            Assert.False(ip.OnlyFragment);
         }
 
         const string IPv6Addresses = "2001 0db8 0000 0000 0000 0000 0000 0001 2001 0db8 0000 0000 0000 0000 0000 0002";

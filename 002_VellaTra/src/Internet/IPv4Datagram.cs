@@ -74,7 +74,7 @@ namespace VellaTra.Internet
     }
     public override bool IsFragment
     {
-      get { return Offset != 0 ? true : false; }
+      get { return Offset != 0 || MoreFragments; }
     }
     /// <summary>
     /// IP Header time to live
