@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Linq;
 using System.Net;
 using VellaTra.Internet;
@@ -73,15 +74,16 @@ namespace Tests
         [Fact]
         public void IPv6ExtensionHeadersAreParsed()
         {
-            IPv6Datagram ip = new IPv6Datagram(Hex(
+            byte[] packet = Hex(
                 "6000 0000 0000 0040" + IPv6Addresses +
-                // hop-by-hop to routing: Pad1, PadN without data, JumboPayload 70000, PadN
-                "2b01 00 0100 c204 0001 1170 0103 000000" +
+                // hop-by-hop to routing: Pad1, PadN without data, JumboPayload 70000, an option whose data may change
+                "2b01 00 0100 c204 0001 1170 2603 000000" +
                 // routing to fragment: two addresses, one segment left
                 "2c04 0001 0000 0000 2001 0db8 0000 0000 0000 0000 0000 000a 2001 0db8 0000 0000 0000 0000 0000 000b" +
                 // fragment to UDP: offset 1480, more fragments
                 "1100 05c9 1234 5678" +
-                "04d2 0035 0008 0000"), 0);
+                "04d2 0035 0008 0000");
+            IPv6Datagram ip = new IPv6Datagram(packet, 0);
 
             Assert.Equal(6, ip.Version);
             Assert.Equal(IPPROTO.IPPROTO_UDP, ip.Protocol);
@@ -93,6 +95,10 @@ namespace Tests
             Assert.True(ip.IsFragment);
             Assert.True(ip.MoreFragments);
             Assert.False(ip.FirstFragment);
+
+            ArrayList options = new IPv6Datagram.HopByHopHeader(packet, 40).HopOptions;
+            Assert.False(((IPv6Datagram.HopByHopHeader.HopByHopOption)options[2]).OptionDataCanChange);
+            Assert.True(((IPv6Datagram.HopByHopHeader.HopByHopOption)options[3]).OptionDataCanChange);
         }
 
         [Fact]

@@ -374,7 +374,7 @@ namespace VellaTra.Internet
           { 
             return (BitExtractor.BitExtract(
               buffer[offsetToOption], HOP_BY_HOP_OPTION_DATA_CAN_CHANGE_POSITION, 
-              HOP_BY_HOP_OPTION_DATA_CAN_CHANGE_LENGTH) == 1 ? false : true); 
+              HOP_BY_HOP_OPTION_DATA_CAN_CHANGE_LENGTH) == 1); 
           }
         }
         public UnrecognizedOptionDispositions OptionDisposition
