@@ -120,5 +120,15 @@ namespace Tests
             ip = new IPv6Datagram(packet, 0);
             Assert.Throws<ProtocolException>(() => ip.PayloadLength);
         }
+
+        [Fact]
+        public void AnIPv6AddressTextWritesOnlyTheFirstLongestRunOfZeroGroupsAsADoubleColon()
+        {
+            IPv6Datagram ip = new IPv6Datagram(Hex("6000 0000 0000 3b40" + new string('0', 32)
+                + "2001 0db8 0000 0000 0001 0000 0000 0001"), 0);
+
+            Assert.Equal("::", ip.SAText());
+            Assert.Equal("2001:0DB8::0001:0000:0000:0001", ip.DAText());
+        }
     }
 }

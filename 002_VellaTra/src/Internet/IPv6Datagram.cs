@@ -39,14 +39,15 @@ namespace VellaTra.Internet
     public string SAText()
     {
         StringBuilder sb = new StringBuilder();
+        int zeroStart, zeroEnd;
+        LongestZeroRun(header.ip6_src, out zeroStart, out zeroEnd);
         for (int i = 0; i < 16; i += 2)
         {
-            if (header.ip6_src[i] == 0 && header.ip6_src[i + 1] == 0)
+            if (i >= zeroStart && i < zeroEnd)
             {
-                if (i < 14
-                    && header.ip6_src[i + 2] == 0
-                    && header.ip6_src[i + 3] == 0)
-                    continue;
+                if (i == zeroStart)
+                    sb.AppendFormat(i == 0 ? "::" : ":");
+                continue;
             }
             else
             {
@@ -67,14 +68,15 @@ namespace VellaTra.Internet
     public string DAText()
     {
         StringBuilder sb = new StringBuilder();
+        int zeroStart, zeroEnd;
+        LongestZeroRun(header.ip6_dst, out zeroStart, out zeroEnd);
         for (int i = 0; i < 16; i += 2)
         {
-            if (header.ip6_dst[i] == 0 && header.ip6_dst[i + 1] == 0)
+            if (i >= zeroStart && i < zeroEnd)
             {
-                if (i < 14
-                    && header.ip6_dst[i + 2] == 0
-                    && header.ip6_dst[i + 3] == 0)
-                    continue;
+                if (i == zeroStart)
+                    sb.AppendFormat(i == 0 ? "::" : ":");
+                continue;
             }
             else
             {
@@ -86,6 +88,23 @@ namespace VellaTra.Internet
         }
 
         return sb.ToString();
+    }
+
+    // The longest run of zero groups, the first of equal runs, as the byte
+    // offsets [start, end) that an address text writes as one double colon
+    private static void LongestZeroRun(byte [] address, out int start, out int end)
+    {
+        start = end = 0;
+        for (int i = 0, runStart = 0; i < 16; i += 2)
+        {
+            if (address[i] != 0 || address[i + 1] != 0)
+                runStart = i + 2;
+            else if (i + 2 - runStart > end - start)
+            {
+                start = runStart;
+                end = i + 2;
+            }
+        }
     }
 
     public override int DataLength
