@@ -137,6 +137,12 @@ namespace Tests
             Assert.True(adapter.IsEthernet);
             Assert.Equal(PhysicalMedium.NdisPhysicalMedium802_3, adapter.PhysicalMedium);
             Assert.Equal(Mac, adapter.EthernetCurrentAddress.Address);
+
+            // a query that fails gives its default, not the last answer
+            TableAdapter unanswered = new TableAdapter();
+            unanswered.Answers[Oid.OID_GEN_MAXIMUM_FRAME_SIZE] = Bytes(1500);
+            unanswered.OpenAdapter(new BindingName("LAN", @"\Device\{3}"));
+            Assert.Equal(0, unanswered.MaximumTotalSize);
         }
 
         [Fact]

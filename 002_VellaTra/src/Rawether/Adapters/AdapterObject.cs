@@ -489,7 +489,8 @@ namespace VellaTra.Rawether.Adapters
             uint bytesNeeded = 0;
 
             queryStatus = QueryInformation(oid, NumericRequestBuffer, ref bytesReturned, ref bytesNeeded);
-            oidData = BitConverter.ToUInt16(NumericRequestBuffer, 0);
+            if (queryStatus == (uint)Status.SUCCESS)
+                oidData = BitConverter.ToUInt16(NumericRequestBuffer, 0);
 
             return queryStatus;
         }
@@ -511,7 +512,8 @@ namespace VellaTra.Rawether.Adapters
             uint bytesNeeded = 0;
 
             queryStatus = QueryInformation(oid, NumericRequestBuffer, ref bytesReturned, ref bytesNeeded);
-            oidData = BitConverter.ToInt16(NumericRequestBuffer, 0);
+            if (queryStatus == (uint)Status.SUCCESS)
+                oidData = BitConverter.ToInt16(NumericRequestBuffer, 0);
 
             return queryStatus;
         }
@@ -533,7 +535,8 @@ namespace VellaTra.Rawether.Adapters
             uint bytesNeeded = 0;
 
             queryStatus = QueryInformation(oid, NumericRequestBuffer, ref bytesReturned, ref bytesNeeded);
-            oidData = BitConverter.ToUInt32(NumericRequestBuffer, 0);
+            if (queryStatus == (uint)Status.SUCCESS)
+                oidData = BitConverter.ToUInt32(NumericRequestBuffer, 0);
 
             return queryStatus;
         }
@@ -555,7 +558,8 @@ namespace VellaTra.Rawether.Adapters
             uint bytesNeeded = 0;
 
             queryStatus = QueryInformation(oid, NumericRequestBuffer, ref bytesReturned, ref bytesNeeded);
-            oidData = BitConverter.ToInt32(NumericRequestBuffer, 0);
+            if (queryStatus == (uint)Status.SUCCESS)
+                oidData = BitConverter.ToInt32(NumericRequestBuffer, 0);
 
             return queryStatus;
         }
@@ -577,7 +581,8 @@ namespace VellaTra.Rawether.Adapters
             uint bytesNeeded = 0;
 
             queryStatus = QueryInformation(oid, NumericRequestBuffer, ref bytesReturned, ref bytesNeeded);
-            oidData = BitConverter.ToUInt64(NumericRequestBuffer, 0);
+            if (queryStatus == (uint)Status.SUCCESS)
+                oidData = BitConverter.ToUInt64(NumericRequestBuffer, 0);
 
             return queryStatus;
         }
@@ -599,7 +604,8 @@ namespace VellaTra.Rawether.Adapters
             uint bytesNeeded = 0;
 
             queryStatus = QueryInformation(oid, NumericRequestBuffer, ref bytesReturned, ref bytesNeeded);
-            oidData = BitConverter.ToInt64(NumericRequestBuffer, 0);
+            if (queryStatus == (uint)Status.SUCCESS)
+                oidData = BitConverter.ToInt64(NumericRequestBuffer, 0);
 
             return queryStatus;
         }
