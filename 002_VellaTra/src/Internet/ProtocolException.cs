@@ -62,7 +62,20 @@ namespace VellaTra.Internet
             System.Runtime.Serialization.StreamingContext context)
             : base(info, context)
         {
-            // Nothing else
+            this.affectedProtocol = (IPPROTO)info.GetValue("AffectedProtocol", typeof(IPPROTO));
+        }
+
+        /// <summary>
+        /// Serializes the exception with its protocol
+        /// </summary>
+        /// <param name="info">The serialization info</param>
+        /// <param name="context">The streaming context</param>
+        public override void GetObjectData(
+            System.Runtime.Serialization.SerializationInfo info,
+            System.Runtime.Serialization.StreamingContext context)
+        {
+            base.GetObjectData(info, context);
+            info.AddValue("AffectedProtocol", this.affectedProtocol);
         }
 
         #endregion

@@ -48,6 +48,15 @@ namespace VellaTra.Rawether.Exceptions {
         /// </summary>
         protected NdisStatusException(SerializationInfo info, StreamingContext context) :
             base(info, context) {
+            this.statusValue = (Status)info.GetValue("Status", typeof(Status));
+        }
+
+        /// <summary>
+        /// Serializes the exception with its NDIS status
+        /// </summary>
+        public override void GetObjectData(SerializationInfo info, StreamingContext context) {
+            base.GetObjectData(info, context);
+            info.AddValue("Status", this.statusValue);
         }
         #endregion Constructors
 
