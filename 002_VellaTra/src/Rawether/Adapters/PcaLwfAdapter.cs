@@ -74,6 +74,7 @@ namespace VellaTra.Rawether.Adapters {
 		/// <exception cref="VellaTra.Rawether.Exceptions.OpenAdapterFailedException">CreateFile error, or bad adapter</exception>
 		public override bool OpenAdapter(BindingName adapterName, bool makeAutoQueries) {
 			this.adapterName = adapterName;
+			CloseAdapter();
 			adapterHandle = Win32Api.INVALID_HANDLE_VALUE;
 
 			if (Environment.OSVersion.Platform != System.PlatformID.Win32NT)
