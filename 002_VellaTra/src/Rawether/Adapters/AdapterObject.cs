@@ -1093,6 +1093,12 @@ namespace VellaTra.Rawether.Adapters
 
             queryStatus = QueryInformation(oid, addressBuffer,
                                     ref bytesRead, ref bytesNeeded);
+            Status nativeQueryStatus = (Status)queryStatus;
+            if ((nativeQueryStatus == Status.BUFFER_TOO_SHORT || nativeQueryStatus == Status.INVALID_LENGTH) && bytesNeeded != 0)
+            {
+                addressBuffer = new byte[bytesNeeded];
+                queryStatus = QueryInformation(oid, addressBuffer, ref bytesRead, ref bytesNeeded);
+            }
             if (queryStatus != (uint)Status.SUCCESS)
             {
                 return queryStatus;
