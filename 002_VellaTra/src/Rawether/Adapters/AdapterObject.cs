@@ -1347,7 +1347,7 @@ namespace VellaTra.Rawether.Adapters
                              NumericRequestBuffer, 26, (int)oidData.keyLength);
 
             setStatus = SetInformation(Oid.OID_802_11_ADD_KEY, NumericRequestBuffer,
-                                        (uint)NumericRequestBuffer.GetLength(0), ref bytesRead, ref bytesNeeded);
+                                        capacity, ref bytesRead, ref bytesNeeded);
             return setStatus;
         }
 
