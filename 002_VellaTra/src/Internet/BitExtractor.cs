@@ -88,7 +88,7 @@ namespace VellaTra.Internet
                 throw new System.ArgumentOutOfRangeException("BitCount", BitCount,
                     "StartBit + BitCount must not exceed 64 for a long source");
 
-            ulong Mask = (ulong) Math.Pow(2, BitCount) - 1;
+            ulong Mask = BitCount < 64 ? (1UL << BitCount) - 1 : ulong.MaxValue;
 
             ulong Shifted = Source >> StartBit;
 
@@ -105,7 +105,7 @@ namespace VellaTra.Internet
         /// result to the int boundary</returns>
         private static uint BaseExtractor(uint Source, byte StartBit, byte BitCount)
         {
-            uint Mask = (uint) Math.Pow(2, BitCount) - 1;
+            uint Mask = BitCount < 32 ? (1U << BitCount) - 1 : uint.MaxValue;
 
             uint Shifted = Source >> StartBit;
 
