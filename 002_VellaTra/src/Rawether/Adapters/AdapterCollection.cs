@@ -33,10 +33,12 @@ namespace VellaTra.Rawether.Adapters
         /// <summary>
         /// Adapter enumerator.
         /// </summary>
-        private class AdapterEnumerator : IEnumerator
+        private class AdapterEnumerator : IEnumerator, IDisposable
 		{
             private AdapterCollection adaptList;
             private BindingName adapterName;
+			private ManagementClass mc;
+			private ManagementObjectCollection queryresults;
 			private ManagementObjectCollection.ManagementObjectEnumerator adaptEnumerator;
 
 			/// <summary>
@@ -56,7 +58,6 @@ namespace VellaTra.Rawether.Adapters
 			{
 				this.adaptList = adaptList;
 
-                ManagementClass mc;
                 PlatformID pOS = Environment.OSVersion.Platform;
                 if (pOS == PlatformID.Win32NT)
                 {
@@ -74,8 +75,18 @@ namespace VellaTra.Rawether.Adapters
                     throw pE;
                 }
 
-                ManagementObjectCollection queryresults = mc.GetInstances();
+                queryresults = mc.GetInstances();
 				adaptEnumerator = queryresults.GetEnumerator();
+			}
+
+			/// <summary>
+			/// Releases the WMI class, its results and their enumerator.
+			/// </summary>
+			public void Dispose()
+			{
+				adaptEnumerator.Dispose();
+				queryresults.Dispose();
+				mc.Dispose();
 			}
 
 			/// <summary>
