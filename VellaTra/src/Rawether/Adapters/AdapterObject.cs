@@ -626,7 +626,7 @@ namespace VellaTra.Rawether.Adapters
 
             // may need to increase this - driver will say to
             byte[] stringBuffer = new byte[512];
-            Array.Clear((Array)stringBuffer, 0, stringBuffer.GetLength(0));
+            Array.Clear(stringBuffer, 0, stringBuffer.GetLength(0));
             try
             {
                 queryStatus = QueryInformation(oid, stringBuffer, ref bytesReturned, ref bytesNeeded);
@@ -1129,7 +1129,7 @@ namespace VellaTra.Rawether.Adapters
             uint bytesReturned = 0;
             uint bytesNeeded = 0;
 
-            Array.Clear((System.Array)oidData.rateBytes, 0, oidData.rateBytes.GetLength(0));
+            Array.Clear(oidData.rateBytes, 0, oidData.rateBytes.GetLength(0));
             queryStatus = QueryInformation(Oid.OID_802_11_SUPPORTED_RATES, oidData.rateBytes, ref bytesReturned, ref bytesNeeded);
 
             if (queryStatus == (uint)Status.SUCCESS)
@@ -1155,7 +1155,7 @@ namespace VellaTra.Rawether.Adapters
             uint bytesReturned = 0;
             uint bytesNeeded = 0;
 
-            Array.Clear((System.Array)oidData.ssidBytes, 0, oidData.ssidBytes.GetLength(0));
+            Array.Clear(oidData.ssidBytes, 0, oidData.ssidBytes.GetLength(0));
 
             queryStatus = QueryInformation(Oid.OID_802_11_SSID, oidData.ssidBytes, ref bytesReturned, ref bytesNeeded);
             oidData.queryStatus = queryStatus;
@@ -1288,7 +1288,7 @@ namespace VellaTra.Rawether.Adapters
             uint bytesRead = 0;
             uint bytesNeeded = 0;
 
-            Array.Clear((System.Array)NumericRequestBuffer, 0,
+            Array.Clear(NumericRequestBuffer, 0,
                                 NumericRequestBuffer.Length);
 
             uint capacity = 12 + oidData.keyLength;
@@ -1323,7 +1323,7 @@ namespace VellaTra.Rawether.Adapters
             uint bytesRead = 0;
             uint bytesNeeded = 0;
 
-            Array.Clear((System.Array)NumericRequestBuffer, 0,
+            Array.Clear(NumericRequestBuffer, 0,
                                 NumericRequestBuffer.Length);
 
             uint capacity = 26 + oidData.keyLength;
@@ -1389,7 +1389,7 @@ namespace VellaTra.Rawether.Adapters
             uint bytesReturned = 0;
             uint bytesNeeded = 0;
 
-            Array.Clear((System.Array)oidData.bssidListBuffer, 0,
+            Array.Clear(oidData.bssidListBuffer, 0,
                         oidData.bssidListBuffer.GetLength(0));
             oidData.isValid = false;
 
