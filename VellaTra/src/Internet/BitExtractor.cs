@@ -24,9 +24,7 @@ namespace VellaTra.Internet
                 throw new System.ArgumentOutOfRangeException("BitCount", BitCount, 
                     "StartBit + BitCount must not exceed 8 for a byte source");
 
-            byte OutputByte = (byte) BaseExtractor(Source, StartBit, BitCount);
-
-            return OutputByte;
+            return (byte) BaseExtractor(Source, StartBit, BitCount);
         }
 
         /// <summary>
@@ -46,9 +44,7 @@ namespace VellaTra.Internet
                 throw new System.ArgumentOutOfRangeException("BitCount", BitCount, 
                     "StartBit + BitCount must not exceed 16 for a short source");
 
-            ushort OutputShort = (ushort) BaseExtractor(Source, StartBit, BitCount);
-
-            return OutputShort;
+            return (ushort) BaseExtractor(Source, StartBit, BitCount);
         }
 
         /// <summary>

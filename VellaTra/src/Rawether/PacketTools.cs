@@ -131,15 +131,11 @@ namespace VellaTra.Rawether
       }
       public virtual VellaTra.Internet.IPAddressRaw ReadIPv4Address()
       {
-        VellaTra.Internet.IPAddressRaw t = new VellaTra.Internet.IPAddressRaw(
-          ReadUInt32());
-        return t;
+        return new VellaTra.Internet.IPAddressRaw(ReadUInt32());
       }
       public virtual VellaTra.Internet.IPAddressRaw ReadIPv6Address()
       {
-        VellaTra.Internet.IPAddressRaw t =
-          new VellaTra.Internet.IPAddressRaw(ReadBytes(16));
-        return t;
+        return new VellaTra.Internet.IPAddressRaw(ReadBytes(16));
       }
       public static short NetToHostOrder(short network)
       {

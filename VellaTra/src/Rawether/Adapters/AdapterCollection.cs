@@ -71,8 +71,7 @@ namespace VellaTra.Rawether.Adapters
                 }
                 else
                 {
-                    PlatformNotSupportedException pE = new PlatformNotSupportedException("WMI NDIS adapter enumeration not supported on this platform.");
-                    throw pE;
+                    throw new PlatformNotSupportedException("WMI NDIS adapter enumeration not supported on this platform.");
                 }
 
                 queryresults = mc.GetInstances();

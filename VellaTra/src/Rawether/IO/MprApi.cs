@@ -129,11 +129,7 @@ namespace VellaTra.Rawether.IO
 
         internal static bool SetTimestampResolution(IntPtr adapterHandle, bool highResolution)
         {
-            bool success = false;
-
-            success = MPR_SetTimestampResolution(adapterHandle, (highResolution ? (byte)1 : (byte)0));
-
-            return success;
+            return MPR_SetTimestampResolution(adapterHandle, (highResolution ? (byte)1 : (byte)0));
         }
 
         public static unsafe UInt64 GetPerformanceFrequency(IntPtr adapterHandle)
