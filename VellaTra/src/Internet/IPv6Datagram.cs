@@ -378,13 +378,13 @@ namespace VellaTra.Internet
         {
           get 
           {
-            byte [] inout = new byte[0];
+            byte [] optionData = new byte[0];
             if (OptionType == HopByHopOption.OptionTypes.Pad1 ||
               (OptionType == HopByHopOption.OptionTypes.PadN && OptionLength == 2))
-              return inout;
-            inout = new byte[OptionLength - 2];
-            System.Buffer.BlockCopy(buffer, offsetToOption + 2, inout, 0, OptionLength - 2);
-            return inout;
+              return optionData;
+            optionData = new byte[OptionLength - 2];
+            System.Buffer.BlockCopy(buffer, offsetToOption + 2, optionData, 0, OptionLength - 2);
+            return optionData;
           }
         }
         public bool OptionDataCanChange

@@ -139,11 +139,11 @@ namespace VellaTra.Rawether.Drivers
 			AdapterObject adapter = this.OpenAdapter(arg);
 			
 			// Update with adapter's instance name  ie.) "D-Link Ethernet Card"
-			uint unused = 0;
+			uint queryStatus = 0;
 			string friendlyName;
 
-			unused = adapter.QueryInformation(Ndis.Oid.OID_GEN_VENDOR_DESCRIPTION, out friendlyName);
-			if( unused == 0)
+			queryStatus = adapter.QueryInformation(Ndis.Oid.OID_GEN_VENDOR_DESCRIPTION, out friendlyName);
+			if( queryStatus == 0)
 			{
 				adapter.adapterName.InstanceName = friendlyName;
 			}

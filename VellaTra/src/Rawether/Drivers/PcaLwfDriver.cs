@@ -9,7 +9,7 @@ using VellaTra.Rawether.IO;
 namespace VellaTra.Rawether.Drivers
 {
 	/// <summary>
-	/// Helper class for PcaFlt NDIS 6 lightweight filter driver.
+	/// Helper class for PcaLwf NDIS 6 lightweight filter driver.
 	/// </summary>
 	public class PcaLwfDriver : DriverObject
 	{
