@@ -5,7 +5,7 @@ namespace VellaTra.Ndis {
     /// An Ethernet (802.3) MAC address as the NDIS OIDs carry it.
     /// </summary>
     public class NDIS_802_3_ADDRESS {
-        internal byte[] addressBuffer = new byte[6];
+        internal byte[] addressBuffer = new byte[Ethernet.Constants.AddressLength];
 
         public NDIS_802_3_ADDRESS() {
         }

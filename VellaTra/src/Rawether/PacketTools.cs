@@ -127,7 +127,7 @@ namespace VellaTra.Rawether
       }
       public virtual VellaTra.Ndis.NDIS_802_3_ADDRESS ReadEthernetAddress()
       {
-        return new VellaTra.Ndis.NDIS_802_3_ADDRESS(ReadBytes(6));
+        return new VellaTra.Ndis.NDIS_802_3_ADDRESS(ReadBytes(VellaTra.Ethernet.Constants.AddressLength));
       }
       public virtual VellaTra.Internet.IPAddressRaw ReadIPv4Address()
       {

@@ -1015,7 +1015,7 @@ namespace VellaTra.Rawether.Adapters
         {
             uint queryBuffer = 0;
             uint queryStatus = QueryInformation(Oid.OID_GEN_MEDIA_CONNECT_STATUS, ref queryBuffer);
-            if (queryStatus != 0)
+            if (queryStatus != (uint)Status.SUCCESS)
             {
                 connectStatus = MediaState.Unknown;
             }
@@ -1089,7 +1089,7 @@ namespace VellaTra.Rawether.Adapters
             uint bytesNeeded = 0;
 
             // initial buffer size for sixteen addresses
-            byte[] addressBuffer = new byte[6 * 16];
+            byte[] addressBuffer = new byte[Ethernet.Constants.AddressLength * 16];
 
             queryStatus = QueryInformation(oid, addressBuffer,
                                     ref bytesRead, ref bytesNeeded);
@@ -1104,11 +1104,11 @@ namespace VellaTra.Rawether.Adapters
                 return queryStatus;
             }
 
-            uint numAddresses = bytesRead / 6;
+            uint numAddresses = bytesRead / Ethernet.Constants.AddressLength;
             multicastList = new NDIS_802_3_ADDRESS[numAddresses];
             for (uint index = 0; index < numAddresses; index++)
             {
-                multicastList[index] = new NDIS_802_3_ADDRESS(addressBuffer, (int)index * 6);
+                multicastList[index] = new NDIS_802_3_ADDRESS(addressBuffer, (int)index * Ethernet.Constants.AddressLength);
             }
 
             return queryStatus;

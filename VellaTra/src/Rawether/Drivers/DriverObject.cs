@@ -143,7 +143,7 @@ namespace VellaTra.Rawether.Drivers
 			string friendlyName;
 
 			queryStatus = adapter.QueryInformation(Ndis.Oid.OID_GEN_VENDOR_DESCRIPTION, out friendlyName);
-			if( queryStatus == 0)
+			if( queryStatus == (uint)Ndis.Status.SUCCESS)
 			{
 				adapter.adapterName.InstanceName = friendlyName;
 			}
